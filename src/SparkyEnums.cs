@@ -1,5 +1,7 @@
 using System;
 
+namespace TheSparky;
+
 public static class SparkyEnums
 {
     /// <summary>
