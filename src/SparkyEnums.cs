@@ -16,7 +16,7 @@ public static class SparkyEnums
 
     public static class SlugCatClass
     {
-        public static SlugcatStats.Name Sparky = new SlugcatStats.Name("Sparky", false);
+        public static SlugcatStats.Name Sparky = new SlugcatStats.Name("SparkyCat", false);
     }
 
     public static class OracleData

@@ -7,12 +7,16 @@ namespace TheSparky
     public class ShockAbility : UpdatableAndDeletable
     {
         /// <summary>
-        /// Only the collision hook and the slam condition hook are registered here.
+        /// Registers the collision and slam condition hooks, and the blunt attack shock on
+        /// creatures, lizards and centipedes.
         /// </summary>
         public void Hook()
         {
             On.Player.Collide += Sparky_Collide;
             On.Player.SlugSlamConditions += Sparky_SlugSlamConditions;
+            On.Creature.Violence += Creature_Violence;
+            On.Lizard.Violence += Lizard_Violence;
+            On.Centipede.Violence += Centipede_Violence;
         }
         public static void Sparky_Collide(On.Player.orig_Collide orig, Player self, PhysicalObject otherObject, int myChunk, int otherChunk)
         {
