@@ -19,8 +19,20 @@ namespace TheSparky.Tests
         {
             // The plugin assembly this test run references is the one the host loads.
             typeof(Plugin).Assembly.GetTypes();
+            // The game as the mod is played on it, with the More Slugcats expansion.
+            ModManager.MSC = true;
             RainWorld = Program.Start(Program.ModFolder);
             Sparky = Program.Slugcat(Program.ModFolder);
+        }
+
+        /// <summary>Runs the room until the condition holds, at most the given frames.</summary>
+        public static bool RunUntil(Scene scene, System.Func<bool> condition, int frames = 10000)
+        {
+            for (int i = 0; i < frames && !condition(); i++)
+            {
+                scene.room.Update();
+            }
+            return condition();
         }
 
         /// <summary>A Sparky with the given food in a fresh room of a Sparky session.</summary>
