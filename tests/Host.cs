@@ -35,6 +35,16 @@ namespace TheSparky.Tests
             return condition();
         }
 
+        /// <summary>Holds the input for the given frames of room updates.</summary>
+        public static void Hold(Scene scene, Player player, Player.InputPackage input, int frames)
+        {
+            for (int i = 0; i < frames; i++)
+            {
+                player.input[0] = input;
+                scene.room.Update();
+            }
+        }
+
         /// <summary>A Sparky with the given food in a fresh room of a Sparky session.</summary>
         public static Player SparkyIn(out Scene scene, int food, string roomName = "SU_A01")
         {
