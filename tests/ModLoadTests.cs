@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Reflection;
 using DressMySlugcat;
 using Xunit;
 
@@ -6,6 +8,20 @@ namespace TheSparky.Tests
 {
     public class ModLoadTests
     {
+        [Fact]
+        public void EveryHookedMethodHasThePluginsHookAndModInitRunsTwice()
+        {
+            RainWorld rainWorld = Host.RainWorld;
+            var events = typeof(RainWorld).Assembly.GetTypes().Where(t => t.Namespace != null && t.Namespace.StartsWith("On")).SelectMany(t => t.GetEvents());
+            foreach (EventInfo hookEvent in events)
+            {
+                var hooks = (Delegate)hookEvent.DeclaringType.GetField(hookEvent.Name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                Assert.True(hooks != null && hooks.GetInvocationList().Any(h => h.Method.DeclaringType.Assembly == typeof(Plugin).Assembly), hookEvent.DeclaringType + "." + hookEvent.Name);
+            }
+            rainWorld.OnModsInit();
+            rainWorld.PostModsInit();
+        }
+
         [Fact]
         public void WithTheModActivePostModsInitAddsFourSpriteDefaultsOnce()
         {
