@@ -79,8 +79,6 @@ public class CreatureTemplate
         public static readonly Type Slugcat = new Type("Slugcat");
         public static readonly Type GreenLizard = new Type("GreenLizard");
         public static readonly Type Centipede = new Type("Centipede");
-        public static readonly Type TentaclePlant = new Type("TentaclePlant");
-        public static readonly Type Fly = new Type("Fly");
     }
 
     public Type type;
@@ -139,7 +137,6 @@ public class Creature : PhysicalObject
     {
         public DamageType(string value, bool register = false) : base(value, register) { }
         public static readonly DamageType Blunt = new DamageType("Blunt");
-        public static readonly DamageType Stab = new DamageType("Stab");
         public static readonly DamageType Electric = new DamageType("Electric");
     }
 
@@ -272,7 +269,6 @@ public class Weapon : PhysicalObject
         public static readonly Mode Thrown = new Mode("Thrown");
         public static readonly Mode StuckInCreature = new Mode("StuckInCreature");
         public static readonly Mode StuckInWall = new Mode("StuckInWall");
-        public static readonly Mode Carried = new Mode("Carried");
         public static readonly Mode OnBack = new Mode("OnBack");
     }
 
@@ -324,17 +320,14 @@ public class Player : Creature
 {
     public struct InputPackage
     {
-        public int x;
         public int y;
         public bool jmp;
         public bool pckp;
-        public bool thrw;
     }
 
     public class BodyModeIndex : ExtEnum<BodyModeIndex>
     {
         public BodyModeIndex(string value, bool register = false) : base(value, register) { }
-        public static readonly BodyModeIndex Default = new BodyModeIndex("Default");
         public static readonly BodyModeIndex Stand = new BodyModeIndex("Stand");
         public static readonly BodyModeIndex Crawl = new BodyModeIndex("Crawl");
         public static readonly BodyModeIndex CorridorClimb = new BodyModeIndex("CorridorClimb");
@@ -360,8 +353,7 @@ public class Player : Creature
         CantGrab,
         OneHand,
         BigOneHand,
-        TwoHands,
-        Drag
+        TwoHands
     }
 
     public class SpearOnBack
