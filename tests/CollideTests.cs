@@ -17,13 +17,15 @@ namespace TheSparky.Tests
             return player;
         }
 
-        /// <summary>A Sparky with 5 food falling onto a creature from the given height at the given speed.</summary>
-        static Player Falling(out Scene scene, float height, float speed)
+        /// <summary>A Sparky with 5 food falls onto a lizard from the given height at the given speed.</summary>
+        static Lizard Slam(float height, float speed, out Player player)
         {
-            Player player = Host.SparkyIn(out scene, 5);
+            player = Host.SparkyIn(out Scene scene, 5);
+            Lizard lizard = LizardBeside(scene);
             player.lastGroundY = player.firstChunk.pos.y + height;
             player.mainBodyChunk.vel = new Vector2(0f, -speed);
-            return player;
+            player.Collide(lizard, 0, 0);
+            return lizard;
         }
 
         [Fact]
@@ -58,9 +60,7 @@ namespace TheSparky.Tests
         [Fact]
         public void ASlamDamagesByFallHeightAndStunsBySpeed()
         {
-            Player player = Falling(out Scene scene, 250f, 14f);
-            Lizard lizard = LizardBeside(scene);
-            player.Collide(lizard, 0, 0);
+            Lizard lizard = Slam(250f, 14f, out Player player);
             Assert.Equal(8f, lizard.lastDamage);
             Assert.Equal(240f, lizard.lastStunBonus);
             Assert.Equal(7f, player.mainBodyChunk.vel.y);
@@ -69,15 +69,11 @@ namespace TheSparky.Tests
         [Fact]
         public void SlamDamageRunsFromTwoToTwentyAndTheStunIsCapped()
         {
-            Player low = Falling(out Scene scene, 50f, 11f);
-            Lizard lowHit = LizardBeside(scene);
-            low.Collide(lowHit, 0, 0);
+            Lizard lowHit = Slam(50f, 11f, out _);
             Assert.Equal(2f, lowHit.lastDamage);
             Assert.Equal(120f, lowHit.lastStunBonus);
 
-            Player high = Falling(out Scene other, 650f, 30f);
-            Lizard highHit = LizardBeside(other);
-            high.Collide(highHit, 0, 0);
+            Lizard highHit = Slam(650f, 30f, out _);
             Assert.Equal(20f, highHit.lastDamage);
             Assert.Equal(240f, highHit.lastStunBonus);
         }
