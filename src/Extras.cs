@@ -4,8 +4,8 @@ using BepInEx.Logging;
 internal static class Extras
 {
     /// <summary>
-    /// Set before loadResources runs, so a failing or repeated load is never retried on a later
-    /// OnModsInit call.
+    /// Set once loadResources has run, so a repeated load is skipped and a failed one is retried on
+    /// a later OnModsInit call.
     /// </summary>
     private static bool _initialized;
 
@@ -20,8 +20,8 @@ internal static class Extras
                 {
                     if (!_initialized)
                     {
-                        _initialized = true;
                         loadResources(self);
+                        _initialized = true;
                     }
                 }
                 catch (Exception) {}

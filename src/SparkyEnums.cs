@@ -55,6 +55,8 @@ public static class SparkyEnums
             Moon_Sparky_FirstMeet = new SSOracleBehavior.Action("Moon_Sparky_FirstMeet", true);
 
             Moon_Sparky_Talk = new SSOracleBehavior.Action("Moon_Sparky_Talk", true);
+
+            registed = true;
         }
     }
 

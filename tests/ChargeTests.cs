@@ -42,5 +42,16 @@ namespace TheSparky.Tests
             Assert.Equal(0, empty.abstractSpear.electricCharge);
             Assert.Equal(100, starving.staggerTime);
         }
+        [Fact]
+        public void ASpearInAnotherPlayersHandIsNotChargedByTheSparky()
+        {
+            Player player = Host.SparkyIn(out Scene scene, 3);
+            Player other = scene.AddPlayer(new SlugcatStats.Name("White"), 3, new Vector2(300f, 100f));
+            ElectricSpear spear = scene.Add(new ElectricSpear(new AbstractSpear(scene.world, true), other.firstChunk.pos));
+            other.Grab(spear, 0);
+            Host.Hold(scene, player, UpGrab, 71);
+            Assert.Equal(0, spear.abstractSpear.electricCharge);
+            Assert.Equal(3, player.FoodInStomach);
+        }
     }
 }

@@ -30,5 +30,14 @@ namespace TheSparky.Tests
             Assert.All(SpriteDefinitions.SlugcatDefaults, d => Assert.Equal("SparkyCat", d.Slugcat));
             Assert.All(SpriteDefinitions.SlugcatDefaults, d => Assert.Equal(9, d.CustomSprites.Count(s => s.SpriteSheetID == "Dalraria.TheSparky")));
         }
+        [Fact]
+        public void RegisteredIdsAreUnregisteredAfterRepeatedRegistering()
+        {
+            SparkyEnums.RegisterValues();
+            SparkyEnums.RegisterValues();
+            SparkyEnums.UnregisterValues();
+            Assert.Null(SparkyEnums.Pebbles_Sparky_FirstMeet);
+            Assert.DoesNotContain("Moon_Sparky_Talk", SSOracleBehavior.Action.values);
+        }
     }
 }

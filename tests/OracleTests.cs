@@ -53,5 +53,16 @@ namespace TheSparky.Tests
             Assert.Contains(oracle.oracle.myScreen.images, image => image.imageNames.SequenceEqual(new[] { "SparkyBlueprints", "SparkyBlueprints_2" }));
             Assert.Equal("Little one, unfortunately, there's no record of your body's blueprint.", ((Conversation.TextEvent)oracle.conversation.events[0]).text);
         }
+        [Fact]
+        public void TheSecondOraclesSleepoverGoesOnAfterTheSparkyDies()
+        {
+            SSOracleBehavior oracle = OracleBeside(out Scene scene, MoreSlugcatsEnums.OracleID.DM, "DM_AI");
+            scene.game.GetStorySession.saveState.deathPersistentSaveData.theMark = true;
+            scene.room.Update();
+            Assert.Equal(MoreSlugcatsEnums.SSOracleBehaviorAction.Moon_AfterGiveMark, oracle.action);
+            oracle.player.Die();
+            scene.room.Update();
+            Assert.Equal(MoreSlugcatsEnums.SSOracleBehaviorAction.Moon_AfterGiveMark, oracle.action);
+        }
     }
 }

@@ -30,9 +30,9 @@ namespace TheSparky
         {
             orig(self);
 
-            // FirstAlivePlayer and its realized creature are dereferenced without a null check, so
-            // this needs a living, realized player.
-            if (self.owner.oracle.room.game.session.characterStats.name.value == "SparkyCat" && (self.owner.oracle.room.game.FirstAlivePlayer.realizedCreature as Player).slugcatStats.name.value == "SparkyCat")
+            // With no living, realized first player the SparkyCat check fails and only the base
+            // logic runs.
+            if (self.owner.oracle.room.game.session.characterStats.name.value == "SparkyCat" && (self.owner.oracle.room.game.FirstAlivePlayer?.realizedCreature as Player)?.slugcatStats.name.value == "SparkyCat")
             {
                 if (self.owner.action == MoreSlugcatsEnums.SSOracleBehaviorAction.Moon_AfterGiveMark)
                 {
@@ -73,7 +73,7 @@ namespace TheSparky
         /// </summary>
         private void MoonConversation_AddEvents(On.SSOracleBehavior.PebblesConversation.orig_AddEvents orig, SSOracleBehavior.PebblesConversation self)
         {
-            if (self.owner.oracle.room.game.session.characterStats.name.value == "SparkyCat" && (self.owner.oracle.room.game.FirstAlivePlayer.realizedCreature as Player).slugcatStats.name.value == "SparkyCat")
+            if (self.owner.oracle.room.game.session.characterStats.name.value == "SparkyCat" && (self.owner.oracle.room.game.FirstAlivePlayer?.realizedCreature as Player)?.slugcatStats.name.value == "SparkyCat")
             {
                 if (self.id == MoreSlugcatsEnums.ConversationID.MoonGiveMark || self.id == MoreSlugcatsEnums.ConversationID.MoonGiveMarkAfter)
                 {
@@ -139,7 +139,7 @@ namespace TheSparky
                     {
                         self.showImage.Destroy();
                     }
-                    if ((self.oracle.room.game.FirstAlivePlayer.realizedCreature as Player).slugcatStats.name.value == "SparkyCat")
+                    if ((self.oracle.room.game.FirstAlivePlayer?.realizedCreature as Player)?.slugcatStats.name.value == "SparkyCat")
                     {
                         if (self.communicationIndex == 1)
                         {
@@ -170,19 +170,19 @@ namespace TheSparky
         }
 
         /// <summary>
-        /// Pearl reactions are cleared on every update, for every character, before the SparkyCat
+        /// Pearl reactions are cleared on every update of a SparkyCat session, after the SparkyCat
         /// check.
         /// </summary>
         private void SSOracleMeetWhite_Update(On.SSOracleBehavior.SSOracleMeetWhite.orig_Update orig, SSOracleBehavior.SSOracleMeetWhite self)
         {
-            self.owner.pearlPickupReaction = false;
-            self.owner.lastPearlPickedUp = false;
-
             if (self.oracle.room.game.session.characterStats.name.value != "SparkyCat")
             {
                 orig(self);
                 return;
             }
+
+            self.owner.pearlPickupReaction = false;
+            self.owner.lastPearlPickedUp = false;
 
             if (ModManager.MSC && self.owner.action == MoreSlugcatsEnums.SSOracleBehaviorAction.MeetWhite_ThirdCurious)
             {
@@ -203,7 +203,7 @@ namespace TheSparky
                     return;
                 }
 
-                if ((self.oracle.room.game.FirstAlivePlayer.realizedCreature as Player).slugcatStats.name.value == "SparkyCat")
+                if ((self.oracle.room.game.FirstAlivePlayer?.realizedCreature as Player)?.slugcatStats.name.value == "SparkyCat")
                 {
                     if (self.owner.inActionCounter == 180)
                     {
@@ -303,7 +303,7 @@ namespace TheSparky
             {
                 bool visits = ModManager.MSC && self.oracle.ID == MoreSlugcatsEnums.OracleID.DM && self.oracle.room.abstractRoom.name == "DM_AI";
 
-                if (self.oracle.room.game.session.characterStats.name.value == "SparkyCat" && visits && (self.oracle.room.game.FirstAlivePlayer.realizedCreature as Player).slugcatStats.name.value == "SparkyCat")
+                if (self.oracle.room.game.session.characterStats.name.value == "SparkyCat" && visits && (self.oracle.room.game.FirstAlivePlayer?.realizedCreature as Player)?.slugcatStats.name.value == "SparkyCat")
                 {
 
                     // Any earlier meeting leads to the after-give-mark action; a first meeting

@@ -27,11 +27,10 @@ namespace TheSparky
 
         private void PebblesConversation_AddEvents(On.SSOracleBehavior.PebblesConversation.orig_AddEvents orig, SSOracleBehavior.PebblesConversation self)
         {
-            // Both the session character and the first living player's slugcat must be SparkyCat.
-            // The cast yields null for a non-Player creature, so the player must be realized when
-            // the conversation is built.
-            if (self.owner.oracle.room.game.session.characterStats.name.value == "SparkyCat"
-                && (self.owner.oracle.room.game.FirstAlivePlayer.realizedCreature as Player).slugcatStats.name.value == "SparkyCat")
+            // Both the session character and the first living player's slugcat must be SparkyCat;
+            // with no living, realized player the stock conversation is used.
+            if (self.owner.oracle.room.game.GetStorySession.saveState.miscWorldSaveData.SLOracleState.playerEncounters < 1 && self.owner.oracle.room.game.session.characterStats.name.value == "SparkyCat"
+                && (self.owner.oracle.room.game.FirstAlivePlayer?.realizedCreature as Player)?.slugcatStats.name.value == "SparkyCat")
             {
 
                 // The opening line differs by whether the creature already carried the mark on
@@ -66,7 +65,7 @@ namespace TheSparky
                 self.events.Add(new Conversation.TextEvent(self, 0, self.Translate("And don't come back. I don't have any more time to spare for you. "), 20));
             }
             else if ((self.owner.oracle.room.game.GetStorySession.saveState.miscWorldSaveData.SLOracleState.playerEncounters >= 1 || self.owner.playerEnteredWithMark) && self.owner.oracle.room.game.session.characterStats.name.value == "SparkyCat"
-                && (self.owner.oracle.room.game.FirstAlivePlayer.realizedCreature as Player).slugcatStats.name.value == "SparkyCat")
+                && (self.owner.oracle.room.game.FirstAlivePlayer?.realizedCreature as Player)?.slugcatStats.name.value == "SparkyCat")
             {
                 self.events.Add(new Conversation.TextEvent(self, 0, self.Translate(". . ."), 80));
                 self.events.Add(new Conversation.WaitEvent(self, 150));

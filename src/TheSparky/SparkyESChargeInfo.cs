@@ -43,9 +43,9 @@ public class SparkyESChargeInfo
                     ElectricSpear electricSpear = updatableAndDeletable as ElectricSpear;
                     for (int i = 0; i < electricSpear.grabbedBy.Count; i++)
                     {
-                        // A grab only counts while up is held, the grabber check passes and the
-                        // swallow counter is at most 90. Otherwise the hold count restarts.
-                        if (!((electricSpear.grabbedBy[i].grabber is not Player || (electricSpear.grabbedBy[i].grabber as Player).slugcatStats.name.value != "SparkyCat" || player.input[0].pckp) && player.input[0].y > 0) || player.swallowAndRegurgitateCounter > 90)
+                        // A grab only counts while this player holds the spear, up and grab are held
+                        // and the swallow counter is at most 90. Otherwise the hold count restarts.
+                        if (!((electricSpear.grabbedBy[i].grabber == player && player.input[0].pckp) && player.input[0].y > 0) || player.swallowAndRegurgitateCounter > 90)
                         {
                             pressedTime = 0;
                             continue;

@@ -184,10 +184,8 @@ public class SparkyShockInfo
                                     creature2.SetKillTag(player.abstractCreature);
                                     if (creature2.abstractCreature.creatureTemplate.type == MoreSlugcats.MoreSlugcatsEnums.CreatureTemplateType.SlugNPC)
                                     {
-                                        // Returns out of ShockCommand entirely, so creatures later
-                                        // in the scan are skipped and the underwater and starving
-                                        // branches below never run for this command.
-                                        return;
+                                        // Goes on with the next object in the scan.
+                                        continue;
                                     }
                                 }
                             }
@@ -238,12 +236,13 @@ public class SparkyShockInfo
                                 list2.Add(weapon2);
                             }
                         }
-                        if (player.room.physicalObjects[j][k] is Creature && player.room.physicalObjects[j][k] != player)
+                        // The same co-op friendly-fire rule as the dry burst.
+                        bool friendly = ((!ModManager.CoopAvailable || Custom.rainWorld.options.friendlyFire) ? true : ((player.room.physicalObjects[j][k] as Player == null) || (player.room.physicalObjects[j][k] as Player).isNPC));
+                        if (player.room.physicalObjects[j][k] is Creature && player.room.physicalObjects[j][k] != player && !(player.room.physicalObjects[j][k] as Creature).dead && friendly)
                         {
                             Creature creature3 = player.room.physicalObjects[j][k] as Creature;
                             // Underwater reach is 400 units instead of 200; the 100-unit no-sight
-                            // rule is the same. Unlike the dry burst, dead creatures and co-op
-                            // players are not filtered out here.
+                            // rule is the same.
                             if (Vector2.Distance(vector3, (player.room.physicalObjects[j][k] as Creature).firstChunk.pos) < 400f && (Vector2.Distance(vector3, (player.room.physicalObjects[j][k] as Creature).firstChunk.pos) < 100f || player.room.VisualContact(player.abstractCreature.pos, (player.room.physicalObjects[j][k] as Creature).abstractCreature.pos)))
                             {
                                 player.room.socialEventRecognizer.WeaponAttack(null, player, creature3, true);
