@@ -5,8 +5,8 @@ namespace TheSparky;
 public static class SparkyEnums
 {
     /// <summary>
-    /// Neither method sets this to true, so RegisterValues creates new IDs on every call and
-    /// UnregisterValues never runs its body.
+    /// RegisterValues sets this to true and UnregisterValues clears it, so the IDs are created once
+    /// and unregistered only after they were registered.
     /// </summary>
     public static bool registed;
 
