@@ -41,14 +41,14 @@ namespace TheSparky
                 {
                     // gourmandAttackNegateTime works as a cooldown. It is set to 20 after a shock,
                     // so a roll cannot shock again until the counter drops back to 0 or below.
-                    bool flag = self.gourmandAttackNegateTime <= 0 && self.animation == Player.AnimationIndex.Roll;
-                    if (flag)
+                    bool rollReady = self.gourmandAttackNegateTime <= 0 && self.animation == Player.AnimationIndex.Roll;
+                    if (rollReady)
                     {
-                        // flag2 is true when the target is a player and friendly fire is off. In
-                        // co-op, such players are left alone, and so are SlugNPCs and dead
+                        // friendlyPlayer is true when the target is a player and friendly fire is
+                        // off. In co-op, such players are left alone, and so are SlugNPCs and dead
                         // creatures.
-                        bool flag2 = otherObject is Player && !RWCustom.Custom.rainWorld.options.friendlyFire;
-                        if (!crit.dead && (crit.abstractCreature.creatureTemplate.type != MoreSlugcats.MoreSlugcatsEnums.CreatureTemplateType.SlugNPC) && (!ModManager.CoopAvailable || !flag2))
+                        bool friendlyPlayer = otherObject is Player && !RWCustom.Custom.rainWorld.options.friendlyFire;
+                        if (!crit.dead && (crit.abstractCreature.creatureTemplate.type != MoreSlugcats.MoreSlugcatsEnums.CreatureTemplateType.SlugNPC) && (!ModManager.CoopAvailable || !friendlyPlayer))
                         {
                             RWCustom.Custom.Log(new string[]
                             {
@@ -56,7 +56,7 @@ namespace TheSparky
                             });
                             // The screen shake strength is (mass - 30) / 50, floored at 0. Any
                             // chunk lighter than 30 gives no shake, only a movement offset.
-                            self.room.ScreenMovement(new Vector2?(self.bodyChunks[0].pos), self.mainBodyChunk.vel * self.bodyChunks[0].mass * 5f * 0.1f, Mathf.Max((self.bodyChunks[0].mass - 30f) / 50f, 0f));
+                            self.room.ScreenMovement(self.bodyChunks[0].pos, self.mainBodyChunk.vel * self.bodyChunks[0].mass * 5f * 0.1f, Mathf.Max((self.bodyChunks[0].mass - 30f) / 50f, 0f));
                             self.room.PlaySound(SoundID.Jelly_Fish_Tentacle_Stun, self.firstChunk.pos, 1.35f, 1f);
                             self.room.PlaySound(SoundID.Slugcat_Terrain_Impact_Hard, self.mainBodyChunk);
                             crit.room.AddObject(new CreatureSpasmer(crit, false, 150));
@@ -64,7 +64,7 @@ namespace TheSparky
                             // The knockback uses five times the player's horizontal speed but only
                             // the plain vertical speed. A player moving at (4, 2) gives a push of
                             // (20, 2).
-                            crit.Violence(self.mainBodyChunk, new Vector2?(new Vector2(self.mainBodyChunk.vel.x * 5f, self.mainBodyChunk.vel.y)), crit.firstChunk, null, Creature.DamageType.Electric, 1f, 120f);
+                            crit.Violence(self.mainBodyChunk, new Vector2(self.mainBodyChunk.vel.x * 5f, self.mainBodyChunk.vel.y), crit.firstChunk, null, Creature.DamageType.Electric, 1f, 120f);
                             crit.Stun(120);
                             // Both the target and the player are made to spasm, so the roll shock
                             // visibly jolts the player too.
@@ -85,16 +85,16 @@ namespace TheSparky
                             self.rollDirection = 0;
                             // The kill sound plays when clamped health reaches 0 or the state is
                             // dead. Otherwise the impale sound plays at the target.
-                            if ((otherObject as Creature).State is HealthState && ((otherObject as Creature).State as HealthState).ClampedHealth == 0f || (otherObject as Creature).State.dead)
+                            if (crit.State is HealthState && (crit.State as HealthState).ClampedHealth == 0f || crit.State.dead)
                             {
                                 self.room.PlaySound(SoundID.Jelly_Fish_Tentacle_Stun, self.firstChunk.pos, 1.35f, 1f);
                                 self.room.PlaySound(SoundID.Spear_Stick_In_Creature, self.mainBodyChunk, false, 1.7f, 1f);
                             }
                             else
                             {
-                                self.room.PlaySound(SoundID.Big_Needle_Worm_Impale_Terrain, (otherObject as Creature).mainBodyChunk, false, 1.2f, 1f);
+                                self.room.PlaySound(SoundID.Big_Needle_Worm_Impale_Terrain, crit.mainBodyChunk, false, 1.2f, 1f);
                             }
-                            // This starts the cooldown checked in flag, so contact held over
+                            // This starts the cooldown checked in rollReady, so contact held over
                             // several frames does not shock every frame.
                             self.gourmandAttackNegateTime = 20;
                         }
@@ -118,29 +118,29 @@ namespace TheSparky
                     }
                     else
                     {
-                        // num2 is the distance fallen since the last ground contact. Positions
-                        // grow upward, so a fall gives a positive value.
-                        float num2 = self.lastGroundY - self.firstChunk.pos.y;
+                        // fallDistance is the distance fallen since the last ground contact.
+                        // Positions grow upward, so a fall gives a positive value.
+                        float fallDistance = self.lastGroundY - self.firstChunk.pos.y;
                         // The stun scales in whole steps of 7 speed. At speed 6 the factor is 0,
                         // at 15 it is 2 (stun 240), and at 25 it is 3 (360, later capped to 240).
-                        stun = (int)((float)stun * Mathf.Floor(Mathf.Abs(self.mainBodyChunk.vel.magnitude) / 7f));
+                        stun = (int)(stun * Mathf.Floor(Mathf.Abs(self.mainBodyChunk.vel.magnitude) / 7f));
                         
                         // Damage depends on fall height. Under 100 it is 2, under 200 it is 4,
                         // under 320 it is 8, under 600 it is 12, and from 600 up it is 20. A 250
                         // fall gives 8.
-                        if (num2 < 100f)
+                        if (fallDistance < 100f)
                         {
                             dam /= 2f;
                         }
-                        else if (num2 < 200f)
+                        else if (fallDistance < 200f)
                         {
                             dam *= 1f;
                         }
-                        else if (num2 < 320f)
+                        else if (fallDistance < 320f)
                         {
                             dam *= 2f;
                         }
-                        else if (num2 < 600f)
+                        else if (fallDistance < 600f)
                         {
                             dam *= 3f;
                         }
@@ -169,7 +169,7 @@ namespace TheSparky
                     {
                         // Small creatures do not bounce the player back. The player keeps 90
                         // percent of their speed and carries through.
-                        bool doslambounce = crit.abstractCreature.creatureTemplate.smallCreature;
+                        bool skipSlamBounce = crit.abstractCreature.creatureTemplate.smallCreature;
                         if (!crit.dead)
                         {
                             RWCustom.Custom.Log(new string[]{
@@ -189,7 +189,7 @@ namespace TheSparky
                             crit.SetKillTag(self.abstractCreature);
                             // The computed stun goes into Violence as the stun bonus. Stun(120) is
                             // then applied as well, whatever that value was.
-                            crit.Violence(self.mainBodyChunk, new Vector2?(new Vector2(self.mainBodyChunk.vel.x * 5f, self.mainBodyChunk.vel.y)), crit.firstChunk, null, Creature.DamageType.Electric, dam, (float)stun);
+                            crit.Violence(self.mainBodyChunk, new Vector2(self.mainBodyChunk.vel.x * 5f, self.mainBodyChunk.vel.y), crit.firstChunk, null, Creature.DamageType.Electric, dam, stun);
                             crit.Stun(120);
                             crit.room.AddObject(new CreatureSpasmer(crit, false, 120));
                             for (int i = 0; i < 15; i++)
@@ -203,17 +203,17 @@ namespace TheSparky
                             // instead of bouncing back.
                             if (otherObject is MoreSlugcats.BigJellyFish)
                             {
-                                doslambounce = true;
-                                (otherObject as Creature).Die();
+                                skipSlamBounce = true;
+                                crit.Die();
                             }
-                            if ((otherObject as Creature).State is HealthState && ((otherObject as Creature).State as HealthState).ClampedHealth == 0f || (otherObject as Creature).State.dead)
+                            if (crit.State is HealthState && (crit.State as HealthState).ClampedHealth == 0f || crit.State.dead)
                             {
                                 self.room.PlaySound(SoundID.Jelly_Fish_Tentacle_Stun, self.firstChunk.pos, 1.35f, 1f);
                                 self.room.PlaySound(SoundID.Spear_Stick_In_Creature, self.mainBodyChunk, false, 1.7f, 1f);
                             }
                             else
                             {
-                                self.room.PlaySound(SoundID.Big_Needle_Worm_Impale_Terrain, (otherObject as Creature).mainBodyChunk, false, 1.2f, 1f);
+                                self.room.PlaySound(SoundID.Big_Needle_Worm_Impale_Terrain, crit.mainBodyChunk, false, 1.2f, 1f);
                             }
                         }
                         else
@@ -225,7 +225,7 @@ namespace TheSparky
                         // Slower slams under 40 speed against creatures that are not small send
                         // the player back at half speed. Both body chunks get that velocity so the
                         // body moves as one.
-                        if (self.mainBodyChunk.vel.magnitude < 40f && !doslambounce)
+                        if (self.mainBodyChunk.vel.magnitude < 40f && !skipSlamBounce)
                         {
                             self.mainBodyChunk.vel.Scale(new Vector2(-0.5f, -0.5f));
                             self.bodyChunks[0].vel = self.mainBodyChunk.vel;
@@ -240,8 +240,7 @@ namespace TheSparky
                     // rollCounter to 99 affects how the slide continues afterward.
                     if (self.FoodInStomach > 3 && self.animation == Player.AnimationIndex.BellySlide)
                     {
-                        BodyChunk mainBodyChunk2 = self.mainBodyChunk;
-                        mainBodyChunk2.vel.x = mainBodyChunk2.vel.x / 3f;
+                        self.mainBodyChunk.vel.x /= 3f;
                         self.rollCounter = 99;
                     }
                 }
@@ -282,7 +281,7 @@ namespace TheSparky
                 return;
             }
             //Stun things on light attack
-            if ((source?.owner as Player) != null && (source?.owner as Player).slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && (source?.owner as Player).FoodInStomach > 3)
+            if (player != null && player.slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && player.FoodInStomach > 3)
             {
                 self.Stun(80);
                 self.room.AddObject(new CreatureSpasmer(self, false, 100));
@@ -298,14 +297,14 @@ namespace TheSparky
                 for (int i = 0; i < 15; i++)
                 {
                     Vector2 vector = RWCustom.Custom.DegToVec(360f * UnityEngine.Random.value);
-                    (source?.owner as Player).room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
+                    player.room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
                 }
                 self.room.PlaySound(SoundID.Jelly_Fish_Tentacle_Stun, self.firstChunk.pos);
             }
             //Stun things on medium attack
-            if ((source?.owner as Player) != null && (source?.owner as Player).slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && (source?.owner as Player).FoodInStomach > 6)
+            if (player != null && player.slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && player.FoodInStomach > 6)
             {
                 self.Stun(120);
                 self.room.AddObject(new CreatureSpasmer(self, false, 120));
@@ -317,14 +316,14 @@ namespace TheSparky
                 for (int i = 0; i < 15; i++)
                 {
                     Vector2 vector = RWCustom.Custom.DegToVec(360f * UnityEngine.Random.value);
-                    (source?.owner as Player).room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
+                    player.room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
                 }
                 self.room.PlaySound(SoundID.Jelly_Fish_Tentacle_Stun, self.firstChunk.pos);
             }
             //Stun things on heavy attack
-            if ((source?.owner as Player) != null && (source?.owner as Player).slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && (source?.owner as Player).FoodInStomach == 11)
+            if (player != null && player.slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && player.FoodInStomach == 11)
             {
                 self.Stun(150);
                 self.room.AddObject(new CreatureSpasmer(self, false, 150));
@@ -336,9 +335,9 @@ namespace TheSparky
                 for (int i = 0; i < 15; i++)
                 {
                     Vector2 vector = RWCustom.Custom.DegToVec(360f * UnityEngine.Random.value);
-                    (source?.owner as Player).room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
+                    player.room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
                 }
                 self.room.PlaySound(SoundID.Jelly_Fish_Tentacle_Stun, self.firstChunk.pos);
             }
@@ -357,7 +356,7 @@ namespace TheSparky
                 return;
             }
             //Stun things on light attack
-            if ((source?.owner as Player) != null && (source?.owner as Player).slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && (source?.owner as Player).FoodInStomach > 3)
+            if (player != null && player.slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && player.FoodInStomach > 3)
             {
                 self.Stun(80);
                 self.room.AddObject(new CreatureSpasmer(self, false, 100));
@@ -369,14 +368,14 @@ namespace TheSparky
                 for (int i = 0; i < 15; i++)
                 {
                     Vector2 vector = RWCustom.Custom.DegToVec(360f * UnityEngine.Random.value);
-                    (source?.owner as Player).room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
+                    player.room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
                 }
                 self.room.PlaySound(SoundID.Jelly_Fish_Tentacle_Stun, self.firstChunk.pos);
             }
             //Stun things on medium attack
-            if ((source?.owner as Player) != null && (source?.owner as Player).slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && (source?.owner as Player).FoodInStomach > 6)
+            if (player != null && player.slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && player.FoodInStomach > 6)
             {
                 self.Stun(120);
                 self.room.AddObject(new CreatureSpasmer(self, false, 120));
@@ -388,14 +387,14 @@ namespace TheSparky
                 for (int i = 0; i < 15; i++)
                 {
                     Vector2 vector = RWCustom.Custom.DegToVec(360f * UnityEngine.Random.value);
-                    (source?.owner as Player).room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
+                    player.room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
                 }
                 self.room.PlaySound(SoundID.Jelly_Fish_Tentacle_Stun, self.firstChunk.pos);
             }
             //Stun things on heavy attack
-            if ((source?.owner as Player) != null && (source?.owner as Player).slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && (source?.owner as Player).FoodInStomach == 11)
+            if (player != null && player.slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && player.FoodInStomach == 11)
             {
                 self.Stun(150);
                 self.room.AddObject(new CreatureSpasmer(self, false, 150));
@@ -407,9 +406,9 @@ namespace TheSparky
                 for (int i = 0; i < 15; i++)
                 {
                     Vector2 vector = RWCustom.Custom.DegToVec(360f * UnityEngine.Random.value);
-                    (source?.owner as Player).room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
+                    player.room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
                 }
                 self.room.PlaySound(SoundID.Jelly_Fish_Tentacle_Stun, self.firstChunk.pos);
             }
@@ -428,7 +427,7 @@ namespace TheSparky
                 return;
             }
             //Stun things on light attack
-            if ((source?.owner as Player) != null && (source?.owner as Player).slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && (source?.owner as Player).FoodInStomach > 3)
+            if (player != null && player.slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && player.FoodInStomach > 3)
             {
                 self.Stun(80);
                 self.room.AddObject(new CreatureSpasmer(self, false, 100));
@@ -440,14 +439,14 @@ namespace TheSparky
                 for (int i = 0; i < 15; i++)
                 {
                     Vector2 vector = RWCustom.Custom.DegToVec(360f * UnityEngine.Random.value);
-                    (source?.owner as Player).room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
+                    player.room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
                 }
                 self.room.PlaySound(SoundID.Jelly_Fish_Tentacle_Stun, self.firstChunk.pos);
             }
             //Stun things on medium attack
-            if ((source?.owner as Player) != null && (source?.owner as Player).slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && (source?.owner as Player).FoodInStomach > 6)
+            if (player != null && player.slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && player.FoodInStomach > 6)
             {
                 self.Stun(120);
                 self.room.AddObject(new CreatureSpasmer(self, false, 120));
@@ -459,14 +458,14 @@ namespace TheSparky
                 for (int i = 0; i < 15; i++)
                 {
                     Vector2 vector = RWCustom.Custom.DegToVec(360f * UnityEngine.Random.value);
-                    (source?.owner as Player).room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
+                    player.room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
                 }
                 self.room.PlaySound(SoundID.Jelly_Fish_Tentacle_Stun, self.firstChunk.pos);
             }
             //Stun things on heavy attack
-            if ((source?.owner as Player) != null && (source?.owner as Player).slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && (source?.owner as Player).FoodInStomach == 11)
+            if (player != null && player.slugcatStats.name.value == "SparkyCat" && type == Creature.DamageType.Blunt && player.FoodInStomach == 11)
             {
                 self.Stun(150);
                 self.room.AddObject(new CreatureSpasmer(self, false, 150));
@@ -478,9 +477,9 @@ namespace TheSparky
                 for (int i = 0; i < 15; i++)
                 {
                     Vector2 vector = RWCustom.Custom.DegToVec(360f * UnityEngine.Random.value);
-                    (source?.owner as Player).room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
-                    (source?.owner as Player).room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
+                    player.room.AddObject(new Spark(self.firstChunk.pos, RWCustom.Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.9f, 0.9f, 0.9f), null, 8, 14));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 9f, self.firstChunk.vel + vector * 27f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 0.2f)));
+                    player.room.AddObject(new MouseSpark(self.firstChunk.pos + vector * 3f, self.firstChunk.vel + vector * 12f * UnityEngine.Random.value, 20f, new Color(1f, 1f, 1f)));
                 }
                 self.room.PlaySound(SoundID.Jelly_Fish_Tentacle_Stun, self.firstChunk.pos);
             }
