@@ -25,7 +25,7 @@ public class SparkyShockInfo
 
     public SparkyShockInfo(Player player)
     {
-        playerRef = new WeakReference<Player>((player));
+        playerRef = new WeakReference<Player>(player);
     }
     /// <summary>
     /// Call once per frame. Charging only counts while crawling, corridor-climbing, swimming or in
@@ -99,8 +99,7 @@ public class SparkyShockInfo
             if (player.FoodInStomach > 1)
             {
                 player.SubtractFood(2);
-                Vector2 vector = player.firstChunk.pos;
-                Vector2 vector2 = player.firstChunk.pos;
+                Vector2 burstPos = player.firstChunk.pos;
 
                 Vector2 onCircleNormal = Custom.DegToVec(360f * UnityEngine.Random.value);
                 Vector2 onCircle = Vector2.Lerp(player.firstChunk.pos, player.firstChunk.lastPos, 0.35f);
@@ -112,11 +111,11 @@ public class SparkyShockInfo
                 player.lungsExhausted = true;
                 player.aerobicLevel = 2f;
                 player.room.AddObject(new Spark(player.firstChunk.pos, Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(1f, 1f, 1f), null, 8, 14));
-                player.room.AddObject(new ShockWave(vector, 450f, 0.05f, 5, false));
+                player.room.AddObject(new ShockWave(burstPos, 450f, 0.05f, 5, false));
                 player.room.AddObject(new Explosion.FlashingSmoke(onCircle + onCircleNormal * 40f * UnityEngine.Random.value, onCircleNormal * Mathf.Lerp(4f, 20f, Mathf.Pow(UnityEngine.Random.value, 2f)), 1f + 0.05f * UnityEngine.Random.value, new Color(1f, 1f, 1f), Color.white, UnityEngine.Random.Range(3, 11)));
                 player.room.AddObject(new Explosion.ExplosionSmoke(player.mainBodyChunk.pos, Custom.RNV() * 5f * UnityEngine.Random.value, 1.125f));
-                player.room.AddObject(new CustomzapFlash.CustomZapCoil.CustomZapFlash(vector, 3.5f, new Color(0.9f, 0.9f, 0.2f)));
-                player.room.PlaySound(SoundID.Zapper_Zap, vector);
+                player.room.AddObject(new CustomzapFlash.CustomZapCoil.CustomZapFlash(burstPos, 3.5f, new Color(0.9f, 0.9f, 0.2f)));
+                player.room.PlaySound(SoundID.Zapper_Zap, burstPos);
                 // Thrown weapons within 300 units are collected but the list is never read
                 // afterward.
                 List<Weapon> list = new List<Weapon>();
@@ -128,7 +127,7 @@ public class SparkyShockInfo
                         if (player.room.physicalObjects[i][j] is Weapon)
                         {
                             Weapon weapon = player.room.physicalObjects[i][j] as Weapon;
-                            if (weapon.mode == Weapon.Mode.Thrown && Vector2.Distance(vector2, weapon.firstChunk.pos) < 300f)
+                            if (weapon.mode == Weapon.Mode.Thrown && Vector2.Distance(burstPos, weapon.firstChunk.pos) < 300f)
                             {
                                 list.Add(weapon);
                             }
@@ -141,7 +140,7 @@ public class SparkyShockInfo
                             Creature creature = player.room.physicalObjects[i][j] as Creature;
                             // Hit rule: within 200 units, and either within 100 or in visual
                             // contact. A creature 150 units away behind a wall is not hit.
-                            if (!creature.dead && Vector2.Distance(vector2, (player.room.physicalObjects[i][j] as Creature).firstChunk.pos) < 200f && (Vector2.Distance(vector2, (player.room.physicalObjects[i][j] as Creature).firstChunk.pos) < 100f || player.room.VisualContact(player.abstractCreature.pos, (player.room.physicalObjects[i][j] as Creature).abstractCreature.pos)))
+                            if (!creature.dead && Vector2.Distance(burstPos, creature.firstChunk.pos) < 200f && (Vector2.Distance(burstPos, creature.firstChunk.pos) < 100f || player.room.VisualContact(player.abstractCreature.pos, creature.abstractCreature.pos)))
                             {
                                 player.room.socialEventRecognizer.WeaponAttack(null, player, creature, true);
                                 creature.SetKillTag(player.abstractCreature);
@@ -150,7 +149,7 @@ public class SparkyShockInfo
                                 if (creature is Centipede)
                                 {
                                     creature.Stun(150);
-                                    creature.Violence(player.mainBodyChunk, new Vector2?(Custom.DegToVec(Custom.AimFromOneVectorToAnother(vector, creature.firstChunk.pos)) * 30f), creature.mainBodyChunk, null, Creature.DamageType.Electric, 7f, 120f);
+                                    creature.Violence(player.mainBodyChunk, Custom.DegToVec(Custom.AimFromOneVectorToAnother(burstPos, creature.firstChunk.pos)) * 30f, creature.mainBodyChunk, null, Creature.DamageType.Electric, 7f, 120f);
                                     creature.room.AddObject(new CreatureSpasmer(creature, false, 160));
                                     creature.room.AddObject(new Explosion.FlashingSmoke(onCircle + onCircleNormal * 40f * UnityEngine.Random.value, onCircleNormal * Mathf.Lerp(4f, 20f, Mathf.Pow(UnityEngine.Random.value, 2f)), 1f + 0.05f * UnityEngine.Random.value, new Color(1f, 1f, 1f), Color.white, UnityEngine.Random.Range(3, 11)));
                                     creature.room.AddObject(new Explosion.ExplosionSmoke(creature.mainBodyChunk.pos, Custom.RNV() * 5f * UnityEngine.Random.value, 1f));
@@ -159,7 +158,7 @@ public class SparkyShockInfo
                                 else
                                 {
                                     creature.Stun(200);
-                                    creature.Violence(player.mainBodyChunk, new Vector2?(Custom.DegToVec(Custom.AimFromOneVectorToAnother(vector, creature.firstChunk.pos)) * 30f), creature.mainBodyChunk, null, Creature.DamageType.Electric, 15f, 120f);
+                                    creature.Violence(player.mainBodyChunk, Custom.DegToVec(Custom.AimFromOneVectorToAnother(burstPos, creature.firstChunk.pos)) * 30f, creature.mainBodyChunk, null, Creature.DamageType.Electric, 15f, 120f);
                                     creature.room.AddObject(new CreatureSpasmer(creature, false, 190));
                                     creature.room.AddObject(new Explosion.FlashingSmoke(onCircle + onCircleNormal * 40f * UnityEngine.Random.value, onCircleNormal * Mathf.Lerp(4f, 20f, Mathf.Pow(UnityEngine.Random.value, 2f)), 1f + 0.05f * UnityEngine.Random.value, new Color(1f, 1f, 1f), Color.white, UnityEngine.Random.Range(3, 11)));
                                     creature.room.AddObject(new Explosion.ExplosionSmoke(creature.mainBodyChunk.pos, Custom.RNV() * 5f * UnityEngine.Random.value, 1f));
@@ -168,7 +167,7 @@ public class SparkyShockInfo
                                 // Applied after Violence, so this fixed 30-unit push away from the
                                 // player overwrites any velocity the damage call set on the first
                                 // chunk.
-                                creature.firstChunk.vel = Custom.DegToVec(Custom.AimFromOneVectorToAnother(vector2, creature.firstChunk.pos)) * 30f;
+                                creature.firstChunk.vel = Custom.DegToVec(Custom.AimFromOneVectorToAnother(burstPos, creature.firstChunk.pos)) * 30f;
                                 // Tentacle plants let go of everything they hold, so a grabbed
                                 // player is freed.
                                 if (creature is TentaclePlant)
@@ -180,9 +179,8 @@ public class SparkyShockInfo
                                 }
                                 if (ModManager.CoopAvailable && !Custom.rainWorld.options.friendlyFire)
                                 {
-                                    Creature creature2 = player.room.physicalObjects[i][j] as Creature;
-                                    creature2.SetKillTag(player.abstractCreature);
-                                    if (creature2.abstractCreature.creatureTemplate.type == MoreSlugcats.MoreSlugcatsEnums.CreatureTemplateType.SlugNPC)
+                                    creature.SetKillTag(player.abstractCreature);
+                                    if (creature.abstractCreature.creatureTemplate.type == MoreSlugcats.MoreSlugcatsEnums.CreatureTemplateType.SlugNPC)
                                     {
                                         // Goes on with the next object in the scan.
                                         continue;
@@ -204,7 +202,7 @@ public class SparkyShockInfo
             // condition always holds when reached.
             if (player.Submersion > 0f && player.FoodInStomach > 2)
             {
-                Vector2 vector3 = player.firstChunk.pos;
+                Vector2 burstPos = player.firstChunk.pos;
 
                 Vector2 onCircleNormal = Custom.DegToVec(360f * UnityEngine.Random.value);
                 Vector2 onCircle = Vector2.Lerp(player.firstChunk.pos, player.firstChunk.lastPos, 0.35f);
@@ -223,35 +221,35 @@ public class SparkyShockInfo
                 player.slowMovementStun = Math.Max(player.slowMovementStun, (int)Custom.LerpMap(player.aerobicLevel, 0.7f, 0.4f, 6f, 0f, 1f));
                 player.room.AddObject(new CreatureSpasmer(player, false, 150));
 
-                List<Weapon> list2 = new List<Weapon>();
+                List<Weapon> list = new List<Weapon>();
                 for (int j = 0; j < player.room.physicalObjects.Length; j++)
                 {
                     for (int k = 0; k < player.room.physicalObjects[j].Count; k++)
                     {
                         if (player.room.physicalObjects[j][k] is Weapon)
                         {
-                            Weapon weapon2 = player.room.physicalObjects[j][k] as Weapon;
-                            if (weapon2.mode == Weapon.Mode.Thrown && Vector2.Distance(vector3, weapon2.firstChunk.pos) < 300f)
+                            Weapon weapon = player.room.physicalObjects[j][k] as Weapon;
+                            if (weapon.mode == Weapon.Mode.Thrown && Vector2.Distance(burstPos, weapon.firstChunk.pos) < 300f)
                             {
-                                list2.Add(weapon2);
+                                list.Add(weapon);
                             }
                         }
                         // The same co-op friendly-fire rule as the dry burst.
                         bool friendly = ((!ModManager.CoopAvailable || Custom.rainWorld.options.friendlyFire) ? true : ((player.room.physicalObjects[j][k] as Player == null) || (player.room.physicalObjects[j][k] as Player).isNPC));
                         if (player.room.physicalObjects[j][k] is Creature && player.room.physicalObjects[j][k] != player && !(player.room.physicalObjects[j][k] as Creature).dead && friendly)
                         {
-                            Creature creature3 = player.room.physicalObjects[j][k] as Creature;
+                            Creature creature = player.room.physicalObjects[j][k] as Creature;
                             // Underwater reach is 400 units instead of 200; the 100-unit no-sight
                             // rule is the same.
-                            if (Vector2.Distance(vector3, (player.room.physicalObjects[j][k] as Creature).firstChunk.pos) < 400f && (Vector2.Distance(vector3, (player.room.physicalObjects[j][k] as Creature).firstChunk.pos) < 100f || player.room.VisualContact(player.abstractCreature.pos, (player.room.physicalObjects[j][k] as Creature).abstractCreature.pos)))
+                            if (Vector2.Distance(burstPos, creature.firstChunk.pos) < 400f && (Vector2.Distance(burstPos, creature.firstChunk.pos) < 100f || player.room.VisualContact(player.abstractCreature.pos, creature.abstractCreature.pos)))
                             {
-                                player.room.socialEventRecognizer.WeaponAttack(null, player, creature3, true);
-                                creature3.SetKillTag(player.abstractCreature);
-                                creature3.Stun(200);
-                                creature3.room.AddObject(new CreatureSpasmer(creature3, false, 190));
-                                creature3.room.AddObject(new Explosion.FlashingSmoke(onCircle + onCircleNormal * 40f * UnityEngine.Random.value, onCircleNormal * Mathf.Lerp(4f, 20f, Mathf.Pow(UnityEngine.Random.value, 2f)), 1f + 0.05f * UnityEngine.Random.value, new Color(1f, 1f, 1f), Color.white, UnityEngine.Random.Range(3, 11)));
-                                creature3.room.AddObject(new Explosion.ExplosionSmoke(creature3.mainBodyChunk.pos, Custom.RNV() * 5f * UnityEngine.Random.value, 1f));
-                                creature3.room.AddObject(new Spark(creature3.mainBodyChunk.pos, Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.7f, 0.7f, 1f), null, 8, 14));
+                                player.room.socialEventRecognizer.WeaponAttack(null, player, creature, true);
+                                creature.SetKillTag(player.abstractCreature);
+                                creature.Stun(200);
+                                creature.room.AddObject(new CreatureSpasmer(creature, false, 190));
+                                creature.room.AddObject(new Explosion.FlashingSmoke(onCircle + onCircleNormal * 40f * UnityEngine.Random.value, onCircleNormal * Mathf.Lerp(4f, 20f, Mathf.Pow(UnityEngine.Random.value, 2f)), 1f + 0.05f * UnityEngine.Random.value, new Color(1f, 1f, 1f), Color.white, UnityEngine.Random.Range(3, 11)));
+                                creature.room.AddObject(new Explosion.ExplosionSmoke(creature.mainBodyChunk.pos, Custom.RNV() * 5f * UnityEngine.Random.value, 1f));
+                                creature.room.AddObject(new Spark(creature.mainBodyChunk.pos, Custom.RNV() * Mathf.Lerp(4f, 14f, UnityEngine.Random.value), new Color(0.7f, 0.7f, 1f), null, 8, 14));
                             }
                         }
                     }
@@ -268,21 +266,21 @@ public class SparkyShockInfo
                 // is 0.
                 player.slowMovementStun = Math.Max(player.slowMovementStun, (int)Custom.LerpMap(player.aerobicLevel, 0.7f, 0.4f, 6f, 0f, 1f));
 
-                Vector2 vector4 = player.firstChunk.pos;
+                Vector2 burstPos = player.firstChunk.pos;
                 for (int l = 0; l < 8; l++)
                 {
-                    player.room.AddObject(new Explosion.ExplosionSmoke(vector4, Custom.RNV() * 5f * UnityEngine.Random.value, 1f));
+                    player.room.AddObject(new Explosion.ExplosionSmoke(burstPos, Custom.RNV() * 5f * UnityEngine.Random.value, 1f));
                 }
-                player.room.AddObject(new Explosion.ExplosionLight(vector4, 160f, 1f, 3, Color.white));
+                player.room.AddObject(new Explosion.ExplosionLight(burstPos, 160f, 1f, 3, Color.white));
                 for (int m = 0; m < 10; m++)
                 {
                     Vector2 b = Custom.RNV();
-                    player.room.AddObject(new Spark(vector4 + b * UnityEngine.Random.value * 40f, b * Mathf.Lerp(4f, 30f, UnityEngine.Random.value), Color.white, null, 4, 18));
+                    player.room.AddObject(new Spark(burstPos + b * UnityEngine.Random.value * 40f, b * Mathf.Lerp(4f, 30f, UnityEngine.Random.value), Color.white, null, 4, 18));
                 }
-                player.room.AddObject(new ShockWave(vector4, 200f, 0.2f, 6, false));
+                player.room.AddObject(new ShockWave(burstPos, 200f, 0.2f, 6, false));
 
                 // Random volume 0.3–0.6 and pitch 0.5–2.5.
-                player.room.PlaySound(SoundID.Fire_Spear_Explode, vector4, 0.3f + UnityEngine.Random.value * 0.3f, 0.5f + UnityEngine.Random.value * 2f);
+                player.room.PlaySound(SoundID.Fire_Spear_Explode, burstPos, 0.3f + UnityEngine.Random.value * 0.3f, 0.5f + UnityEngine.Random.value * 2f);
             }
         }
     }
