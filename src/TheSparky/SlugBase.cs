@@ -27,9 +27,8 @@ namespace TheSparky
         {
 
             SlugcatStats.Name playerClassSet = JPS.JollyOptions(JPS.index).playerClass;
-            bool flag = playerClassSet != null && playerClassSet.value.Equals("SparkyCat");
 
-            if (flag)
+            if (playerClassSet != null && playerClassSet.value.Equals("SparkyCat"))
             {
                 return "Sparky_pup_off";
             }
@@ -52,7 +51,6 @@ namespace TheSparky
             {
                 try
                 {
-                    bool containsKey = self.symbolNameOff.Contains(Plugin.Sparkyname.value);
                     if (self.symbolNameOff.Contains(Plugin.Sparkyname.value))
                     {
                         // Swaps in the Sparky "on" sprite just long enough to load it and set the
@@ -153,7 +151,7 @@ namespace TheSparky
 
             orig.Invoke(self);
             bool jump = self.input[0].jmp && self.input[0].pckp;
-            bool flag1 = self.bodyMode == Player.BodyModeIndex.ClimbingOnBeam || self.bodyMode == Player.BodyModeIndex.ClimbIntoShortCut || self.bodyMode == Player.BodyModeIndex.WallClimb;
+            bool climbing = self.bodyMode == Player.BodyModeIndex.ClimbingOnBeam || self.bodyMode == Player.BodyModeIndex.ClimbIntoShortCut || self.bodyMode == Player.BodyModeIndex.WallClimb;
 
             // A non-short-circuit "&" is used here, but both operands are plain bools, so the
             // result is the same.
@@ -167,10 +165,9 @@ namespace TheSparky
             }
             // On a beam, entering a shortcut or on a wall, jump plus pickup stacks a second 1.1
             // boost on top of the first.
-            if (self.slugcatStats.name.value == "SparkyCat" & jump & flag1)
+            if (self.slugcatStats.name.value == "SparkyCat" & jump & climbing)
             {
-                BodyChunk mainBodyChunk6 = self.mainBodyChunk;
-                mainBodyChunk6.vel.x = mainBodyChunk6.vel.x * 1.2f;
+                self.mainBodyChunk.vel.x *= 1.2f;
                 self.jumpBoost *= 1.1f;
             }
             // This runs for any Flip at 4 or more pips, including one set just above. So a
@@ -195,8 +192,7 @@ namespace TheSparky
                 if (self.animation == Player.AnimationIndex.BellySlide)
                 {
 
-                    BodyChunk mainBodyChunk8 = self.mainBodyChunk;
-                    mainBodyChunk8.vel.x = mainBodyChunk8.vel.x * 1.235f;
+                    self.mainBodyChunk.vel.x *= 1.235f;
 
                 }
                 else
@@ -204,8 +200,7 @@ namespace TheSparky
                     // The inner food check repeats the outer one.
                     if (self.animation == Player.AnimationIndex.RocketJump && self.FoodInStomach > 3)
                     {
-                        BodyChunk mainBodyChunk7 = self.mainBodyChunk;
-                        mainBodyChunk7.vel.x = mainBodyChunk7.vel.x * 1.01f;
+                        self.mainBodyChunk.vel.x *= 1.01f;
                     }
                 }
             }
@@ -223,11 +218,11 @@ namespace TheSparky
                 {
                     return false;
                 }
-                bool mms = ModManager.CoopAvailable && !Custom.rainWorld.options.friendlySteal;
-                if (mms)
+                bool noFriendlySteal = ModManager.CoopAvailable && !Custom.rainWorld.options.friendlySteal;
+                if (noFriendlySteal)
                 {
-                    bool num = obj.grabbedBy.Any((Creature.Grasp x) => x.grabber is Player);
-                    if (num)
+                    bool heldByPlayer = obj.grabbedBy.Any((Creature.Grasp x) => x.grabber is Player);
+                    if (heldByPlayer)
                     {
                         return false;
                     }
@@ -246,9 +241,9 @@ namespace TheSparky
                         return true;
                     }
                 }
-                int num1 = (int)self.Grabability(obj);
+                int grabability = (int)self.Grabability(obj);
                 // Grabability value 2 is refused when a hand already holds anything above 1.
-                if (num1 == 2)
+                if (grabability == 2)
                 {
                     for (int i = 0; i < 2; i++)
                     {
@@ -259,9 +254,8 @@ namespace TheSparky
                     }
                 }
                 Player player = obj as Player;
-                bool flag1 = player != null;
                 // Operator precedence makes this player && (pup-with-MSC || coop).
-                if (flag1 && (ModManager.MSC && player.SlugCatClass == MoreSlugcats.MoreSlugcatsEnums.SlugcatStatsName.Slugpup || ModManager.CoopAvailable))
+                if (player != null && (ModManager.MSC && player.SlugCatClass == MoreSlugcats.MoreSlugcatsEnums.SlugcatStatsName.Slugpup || ModManager.CoopAvailable))
                 {
                     if (self.slugOnBack != null && self.slugOnBack.slugcat == obj)
                     {
@@ -288,21 +282,20 @@ namespace TheSparky
                         }
                     }
                 }
-                bool flag4 = obj is Weapon;
-                if (flag4)
+                if (obj is Weapon)
                 {
-                    bool flag5;
-                    // Because the last clause always fails for Sparky, flag5 is always false for
-                    // it, so wall-stuck spears stay pickable whatever the dislodge setting.
+                    bool stuckInWallRefused;
+                    // Because the last clause always fails for Sparky, stuckInWallRefused is always
+                    // false for it, so wall-stuck spears stay pickable whatever the dislodge setting.
                     if ((obj as Weapon).mode == Weapon.Mode.StuckInWall && (!ModManager.MMF || !MoreSlugcats.MMF.cfgDislodgeSpears.Value) && (!ModManager.MSC || self.slugcatStats.name.value != "SparkyCat"))
                     {
-                        flag5 = !(ModManager.MSC && !(obj is Spear)) || (obj as Spear).abstractSpear.electric;
+                        stuckInWallRefused = !(ModManager.MSC && !(obj is Spear)) || (obj as Spear).abstractSpear.electric;
                     }
                     else
                     {
-                        flag5 = false;
+                        stuckInWallRefused = false;
                     }
-                    if (flag5)
+                    if (stuckInWallRefused)
                     {
                         return false;
                     }
@@ -315,7 +308,7 @@ namespace TheSparky
                         return false;
                     }
                 }
-                int num2 = 0;
+                int bigGrasps = 0;
                 for (int l = 0; l < 2; l++)
                 {
                     if (self.grasps[l] != null)
@@ -326,13 +319,13 @@ namespace TheSparky
                         }
                         if ((int)self.Grabability(self.grasps[l].grabbed) > 1)
                         {
-                            num2++;
+                            bigGrasps++;
                         }
                     }
                 }
                 // Refuse when both hands hold big items, or when one does and the target's
                 // grabability is above 2.
-                return num2 != 2 && (num2 <= 0 || num1 <= 2);
+                return bigGrasps != 2 && (bigGrasps <= 0 || grabability <= 2);
             }
             else return orig.Invoke(self, obj);
         }
