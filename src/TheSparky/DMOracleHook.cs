@@ -42,9 +42,7 @@ namespace TheSparky
                     if (self.owner.conversation != null && self.owner.conversation.events.Count == 5 && !Inited)
                     {
                         Inited = true;
-                        var num = self.oracle.room.game.GetStorySession.saveState.miscWorldSaveData.SLOracleState;
-                        var num2 = num.playerEncounters;
-                        num.playerEncounters = num2 + 1;
+                        self.oracle.room.game.GetStorySession.saveState.miscWorldSaveData.SLOracleState.playerEncounters++;
                         self.owner.SpecialEvent("panic");
                     }
                 }
@@ -229,7 +227,7 @@ namespace TheSparky
                 {
                     // The circle grows over the first 75 ticks after 460: at tick 535 value is
                     // 0.5, doubled to 1, giving the full radius of 18.
-                    float value = Mathf.Lerp(0f, 1f, ((float)self.owner.inActionCounter - 460f) / 150f);
+                    float value = Mathf.Lerp(0f, 1f, (self.owner.inActionCounter - 460f) / 150f);
                     self.myProjectionCircle.radius = 18f * Mathf.Clamp(value * 2f, 0f, 1f);
                     self.myProjectionCircle.pos = new Vector2(self.owner.player.mainBodyChunk.pos.x - 10f, self.owner.player.mainBodyChunk.pos.y);
                 }
@@ -275,14 +273,11 @@ namespace TheSparky
                 }
                 if (self.owner.inActionCounter == 180)
                 {
-                    // Both locals refer to the same SLOracleState, so MeetCount receives the count
-                    // after the increment.
-                    var num = self.oracle.room.game.GetStorySession.saveState.miscWorldSaveData.SLOracleState;
-                    var num2 = self.oracle.room.game.GetStorySession.saveState.miscWorldSaveData.SLOracleState;
-                    var num3 = num2.playerEncounters;
-                    num2.playerEncounters = num3 + 1;
+                    // MeetCount receives the count after the increment.
+                    var slOracleState = self.oracle.room.game.GetStorySession.saveState.miscWorldSaveData.SLOracleState;
+                    slOracleState.playerEncounters++;
                     self.owner.NewAction(MoreSlugcatsEnums.SSOracleBehaviorAction.Moon_AfterGiveMark);
-                    MeetCount = num.playerEncounters;
+                    MeetCount = slOracleState.playerEncounters;
                 }
             }
             else
@@ -301,9 +296,9 @@ namespace TheSparky
         {
             if (ModManager.MSC && self.oracle.ID == MoreSlugcatsEnums.OracleID.DM)
             {
-                bool visits = ModManager.MSC && self.oracle.ID == MoreSlugcatsEnums.OracleID.DM && self.oracle.room.abstractRoom.name == "DM_AI";
+                bool inOracleChamber = ModManager.MSC && self.oracle.ID == MoreSlugcatsEnums.OracleID.DM && self.oracle.room.abstractRoom.name == "DM_AI";
 
-                if (self.oracle.room.game.session.characterStats.name.value == "SparkyCat" && visits && (self.oracle.room.game.FirstAlivePlayer?.realizedCreature as Player)?.slugcatStats.name.value == "SparkyCat")
+                if (self.oracle.room.game.session.characterStats.name.value == "SparkyCat" && inOracleChamber && (self.oracle.room.game.FirstAlivePlayer?.realizedCreature as Player)?.slugcatStats.name.value == "SparkyCat")
                 {
 
                     // Any earlier meeting leads to the after-give-mark action; a first meeting
