@@ -45,7 +45,7 @@ namespace TheSparky
 
                 // The defaults are added only when a mod with id SparkyCat is active; any
                 // exception in setup is swallowed, leaving the defaults unset.
-                if (ModManager.ActiveMods.Any(mod => mod.id == $"SparkyCat"))
+                if (ModManager.ActiveMods.Any(mod => mod.id == "SparkyCat"))
                 {
                     SetupDMSSprites();
                 }
@@ -64,7 +64,7 @@ namespace TheSparky
             {
                 SpriteDefinitions.AddSlugcatDefault(new Custom
                 {
-                    Slugcat = $"SparkyCat",
+                    Slugcat = "SparkyCat",
                     PlayerNumber = i,
 
                     CustomSprites = new List<CustomSprite>

@@ -151,8 +151,7 @@ namespace TheSparky
              foreach (AbstractCreature abstractCreature in self.oracle.room.game.Players)
              {
                Player player = abstractCreature.realizedCreature as Player;
-               bool isPlayer = player != null;
-               if (isPlayer)
+               if (player != null)
                {
                    playerFound = true;
                }

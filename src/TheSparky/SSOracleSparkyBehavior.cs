@@ -20,8 +20,7 @@ namespace TheSparky
             base.Update();
             // Throws the player out once no conversation is active, meaning it is null or being
             // deleted, or once its events list is null.
-            bool flag = !(owner.conversation != null && !owner.conversation.slatedForDeletion) || owner.conversation.events == null;
-            if (flag)
+            if (!(owner.conversation != null && !owner.conversation.slatedForDeletion) || owner.conversation.events == null)
             {
                 this.owner.UnlockShortcuts();
                 this.owner.NewAction(SSOracleBehavior.Action.ThrowOut_ThrowOut);
@@ -32,8 +31,7 @@ namespace TheSparky
         {
             // Starts the conversation only for the Sparky action and only when none is running.
             // Any other action is ignored here, so the base NewAction is not called for it.
-            bool flag = newAction == SparkyEnums.OracleData.SparkyAction && owner.conversation == null;
-            if (flag)
+            if (newAction == SparkyEnums.OracleData.SparkyAction && owner.conversation == null)
             {
                 this.owner.pearlPickupReaction = false;
                 this.owner.lastPearlPickedUp = false;
