@@ -8,7 +8,7 @@ public static class SparkyEnums
     /// RegisterValues sets this to true and UnregisterValues clears it, so the IDs are created once
     /// and unregistered only after they were registered.
     /// </summary>
-    public static bool registed;
+    public static bool registered;
 
     public static readonly String SKname = "SK";
 
@@ -46,7 +46,7 @@ public static class SparkyEnums
     {
         // ExtEnum IDs built with register true are added to a global list, so creating the same
         // name twice is kept from happening only by this flag.
-        if (!registed)
+        if (!registered)
         {
             Pebbles_Sparky_FirstMeet = new Conversation.ID("Pebbles_Sparky_FirstMeet", true);
 
@@ -56,13 +56,13 @@ public static class SparkyEnums
 
             Moon_Sparky_Talk = new SSOracleBehavior.Action("Moon_Sparky_Talk", true);
 
-            registed = true;
+            registered = true;
         }
     }
 
     public static void UnregisterValues()
     {
-        if (registed)
+        if (registered)
         {
             Pebbles_Sparky_FirstMeet.Unregister();
             Pebbles_Sparky_FirstMeet = null;
@@ -76,7 +76,7 @@ public static class SparkyEnums
             Pebbles_Sparky_AfterMet.Unregister();
             Pebbles_Sparky_AfterMet = null;
 
-            registed = false;
+            registered = false;
         }
     }
 }
